@@ -340,8 +340,10 @@ namespace Dorrinex.Tools.TrayNotification
                 case ProgressChangedEventArgs.Action.StartFileWatchers:
                     if (args.Progress == ProgressChangedEventArgs.ProgressType.Finished)
                     {
-                        // Once the start succeeds, the file watchers are started.
+                        // Once the start succeeds, the file watchers are started and the tray icon
+                        // shows the loaded items.
                         _watcher.StartFileWatchers(false);
+                        SetStatusTrayIconAndText();
                     }
                     else
                     if (args.Progress == ProgressChangedEventArgs.ProgressType.Error)

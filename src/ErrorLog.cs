@@ -1,0 +1,19 @@
+using System;
+using System.Configuration;
+using System.IO;
+
+namespace Dorrinex.Tools.TrayNotification
+{
+    public class ErrorLog
+    {
+        private readonly string _logFile = Program.GetPath(ConfigurationManager.AppSettings["LogFile"]);
+
+        public static ErrorLog Instance { get; } = new ErrorLog();
+
+        public void WriteEntry(string text)
+        {
+            lock (this)
+                File.AppendAllText(_logFile, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + text + Environment.NewLine);
+        }
+    }
+}
