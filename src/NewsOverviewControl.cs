@@ -22,8 +22,6 @@ namespace Dorrinex.Tools.TrayNotification
             _listView.SelectedIndexChanged += ListView_SelectedIndexChanged;
             _allReadButton.Click += AllReadButton_Click;
             Controls.AddRange(new Control[] { _listView, _textBox, _allReadButton });
-            // Made at once, so that watcher events can be invoked on the UI thread while the window is hidden.
-            CreateHandle();
         }
 
         public event EventHandler<ProgressChangedEventArgs> ProgressChanged;
@@ -79,10 +77,12 @@ namespace Dorrinex.Tools.TrayNotification
 
         private void FillList()
         {
-            // Watcher events come from worker threads.
-            if (InvokeRequired)
+            // Watcher events come from worker threads. They are invoked on the form, whose window
+            // is made at once, while this control gets its own only when the form first shows.
+            var form = FindForm();
+            if (form.InvokeRequired)
             {
-                Invoke(new MethodInvoker(FillList));
+                form.Invoke(new MethodInvoker(FillList));
                 return;
             }
             _listView.BeginUpdate();

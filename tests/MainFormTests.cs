@@ -54,9 +54,9 @@ public class MainFormTests : IDisposable
     public void SecondStartTogglesTheWindowAndEnds()
     {
         Start();
-        Program.Main(new string[0]);
+        SecondStart();
         WaitFor(() => _form.Visible);
-        Program.Main(new string[0]);
+        SecondStart();
         WaitFor(() => !_form.Visible);
 
         // A line that names no action is logged and not answered.
@@ -149,7 +149,7 @@ public class MainFormTests : IDisposable
         WaitFor(() => !Get<WkNotificationWatcher>("_watcher").IsLoading);
         Click("beendenToolStripMenuItem", false);
         Answer(MainForm.ApplicationName, DialogResult.No);
-        Assert.True(_ui.IsAlive);
+        WaitFor(() => !Get<bool>("_doClose"));
         Directory.Delete(ReadStateFile);
         Click("beendenToolStripMenuItem");
         Assert.True(_ui.Join(10000));
@@ -166,7 +166,7 @@ public class MainFormTests : IDisposable
         {
             Start(false);
             Answer(MainForm.ApplicationName + ": Fehler beim Starten", DialogResult.OK);
-            Ui(() => 0);
+            Poll(() => Get<NotifyIcon>("notifyIcon1").Icon != null); // the constructor has ended
             Assert.Empty(Ui(() => List().Items));
             Assert.False(Ui(() => Get<WkNotificationWatcher>("_watcher").IsLoading));
         }
@@ -194,13 +194,21 @@ public class MainFormTests : IDisposable
     {
         var previous = NotificationForwarder.Instance;
         var msgReceived = typeof(NotificationForwarder).GetField("MsgReceived", BindingFlags.NonPublic | BindingFlags.Instance);
-        _ui = new Thread(() => Program.Main(args));
+        _ui = new Thread(() => Program.Main(args)) { IsBackground = true };
         _ui.SetApartmentState(ApartmentState.STA);
         _ui.Start();
         Poll(() => NotificationForwarder.Instance != previous && msgReceived.GetValue(NotificationForwarder.Instance) != null);
         _form = (MainForm)((Delegate)msgReceived.GetValue(NotificationForwarder.Instance)).Target;
         if (waitForLoop)
             WaitFor(() => !Get<WkNotificationWatcher>("_watcher").IsLoading && !_form.Cursor.Equals(Cursors.WaitCursor));
+    }
+
+    // A second start has to end at once, without a window of its own.
+    private static void SecondStart()
+    {
+        var start = new Thread(() => Program.Main(new string[0])) { IsBackground = true };
+        start.Start();
+        Assert.True(start.Join(5000));
     }
 
     private static void Drop(string name, string title, string severity)
@@ -253,7 +261,19 @@ public class MainFormTests : IDisposable
 
     private void WaitFor(Func<bool> condition)
     {
-        Poll(() => Ui(condition));
+        // Showing and hiding set ShowInTaskbar, which makes the form's window anew; meanwhile
+        // nothing can be invoked on it.
+        Poll(() =>
+        {
+            try
+            {
+                return Ui(condition);
+            }
+            catch (InvalidOperationException)
+            {
+                return false;
+            }
+        });
     }
 
     private static void Poll(Func<bool> condition)

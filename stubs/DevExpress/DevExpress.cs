@@ -229,7 +229,6 @@ namespace DevExpress.XtraBars
             UpdateDockControls();
             // The bars live in the form's window, so the manager makes it at once, even while the
             // form stays hidden. Calls from other threads can then be invoked on the form.
-            Form.CreateControl();
             _ = Form.Handle;
         }
 
