@@ -64,8 +64,9 @@ namespace Dorrinex.Tools.TrayNotification.FolderWatcher
                 {
                     var watcher = new FileSystemWatcher(folder, "*.xml");
                     // Created can come before the file is written; Changed then reads it.
-                    watcher.Created += (sender, e) => ReadFile(e.FullPath, false);
-                    watcher.Changed += (sender, e) => ReadFile(e.FullPath, false);
+                    FileSystemEventHandler read = (sender, e) => ReadFile(e.FullPath, false);
+                    watcher.Created += read;
+                    watcher.Changed += read;
                     watcher.Error += (sender, e) =>
                     {
                         ErrorLog.Instance.WriteEntry("Überwachung von " + folder + " fehlgeschlagen: " + e.GetException().Message);
