@@ -20,6 +20,8 @@ public class MainFormTests : IDisposable
 {
     private static readonly string Folder = Program.GetPath("Notifications");
     private static readonly string ReadStateFile = Program.GetPath("ReadState.txt");
+    private static readonly string LogFile = Program.GetPath("TrayNotification.log");
+    private static readonly int Port = int.Parse(System.Configuration.ConfigurationManager.AppSettings["ForwarderPort"]);
     private MainForm _form;
     private Thread _ui;
 
@@ -62,12 +64,12 @@ public class MainFormTests : IDisposable
         // A line that names no action is logged and not answered.
         using (var client = new TcpClient())
         {
-            client.Connect(IPAddress.Loopback, int.Parse(System.Configuration.ConfigurationManager.AppSettings["ForwarderPort"]));
+            client.Connect(IPAddress.Loopback, Port);
             var stream = client.GetStream();
             new StreamWriter(stream) { AutoFlush = true }.WriteLine("Unsinn");
             Assert.Null(new StreamReader(stream).ReadLine());
         }
-        Assert.Contains("unbekannte Nachricht Unsinn", File.ReadAllText(Program.GetPath("TrayNotification.log")));
+        Assert.Contains("unbekannte Nachricht Unsinn", File.ReadAllText(LogFile));
     }
 
     [Fact]
@@ -83,7 +85,7 @@ public class MainFormTests : IDisposable
         Assert.False(bold["Gelesen"]);
         Assert.True(bold["Ungelesen"]);
         Assert.Same(ResourceMainForm.Warnung_rot, Ui(() => Get<NotifyIcon>("notifyIcon1").Icon));
-        Assert.Contains("kaputt.xml konnte nicht gelesen werden", File.ReadAllText(Program.GetPath("TrayNotification.log")));
+        Assert.Contains("kaputt.xml konnte nicht gelesen werden", File.ReadAllText(LogFile));
     }
 
     [Fact]
@@ -160,7 +162,7 @@ public class MainFormTests : IDisposable
     public void TakenForwarderPortShowsTheErrorAndWatchesNothing()
     {
         Drop("a.xml", "Nicht geladen", "Normal");
-        var other = new TcpListener(IPAddress.Loopback, int.Parse(System.Configuration.ConfigurationManager.AppSettings["ForwarderPort"]));
+        var other = new TcpListener(IPAddress.Loopback, Port);
         other.Start();
         try
         {
@@ -180,7 +182,7 @@ public class MainFormTests : IDisposable
     public void LogHoldsEveryEntryWithDateAndTime()
     {
         Start();
-        var log = File.ReadAllText(Program.GetPath("TrayNotification.log"));
+        var log = File.ReadAllText(LogFile);
         Assert.Matches(new Regex(@"^\d{4}-\d\d-\d\d \d\d:\d\d:\d\d MainForm ctor ende\r?$", RegexOptions.Multiline), log);
     }
 
