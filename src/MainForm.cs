@@ -224,7 +224,7 @@ namespace Dorrinex.Tools.TrayNotification
             if (_watcher.AnyWatchersOffline)
             {
                 notifyIcon1.Icon = SystemIcons.Warning;
-                notifyIcon1.Text = Text = "ZENREVEL: Wichtige Nachrichten/Informationen (offline)";
+                notifyIcon1.Text = Text = ApplicationName + " (offline)";
                 neuVerbindenToolStripMenuItem.Visible = true;
             }
             else
