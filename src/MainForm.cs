@@ -148,8 +148,8 @@ namespace Dorrinex.Tools.TrayNotification
             notifyIcon1.BalloonTipTitle = "Neue Nachricht von ZENREVEL";
             SetStatusTrayIconAndText();
 
-      // Critical maps to Error, Warning to Warning, and anything else stays Info.
-      ToolTipIcon ballonTipIcon = ToolTipIcon.Info;
+            // Critical maps to Error, Warning to Warning, and anything else stays Info.
+            ToolTipIcon ballonTipIcon = ToolTipIcon.Info;
             switch (item.Severity)
             {
                 case NotificationItem.SeverityType.Critical:
@@ -329,9 +329,9 @@ namespace Dorrinex.Tools.TrayNotification
                     EnableControls(true, "");
                     break;
             }
-      // Start and Step only change the status bar. The actions below react only to Finished, Error
-      // or any other final state.
-      if (args.Progress == ProgressChangedEventArgs.ProgressType.Start ||
+            // Start and Step only change the status bar. The actions below react only to Finished,
+            // Error or any other final state.
+            if (args.Progress == ProgressChangedEventArgs.ProgressType.Start ||
                 args.Progress == ProgressChangedEventArgs.ProgressType.Step)
                 return;
             ErrorLog.Instance.WriteEntry("MainForm progresschanged " + args.Progress + " " + args.ActionType);
